@@ -1,0 +1,5 @@
+public enum CATEGORY_TAG
+{
+    ANY,
+    NO_BOOST
+}
