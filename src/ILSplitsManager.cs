@@ -21,7 +21,7 @@ class ILSplitsManager : SingletonMonoBehaviour<ILSplitsManager>
 
     /// <summary>
     /// Resets timer state for every physics start; stages without split conditions leave running
-    /// false, so ticks do nothing.
+    /// false and a timer without splits, so ticks do nothing and no split times are recorded.
     /// </summary>
     public void AfterPhysicsStart()
     {
@@ -32,6 +32,7 @@ class ILSplitsManager : SingletonMonoBehaviour<ILSplitsManager>
         SplitCondition[] splits = splitConditions.GetSplitConditions(id);
         if (splits == null)
         {
+            timer = new ILSplitsTimer();
             return;
         }
 
@@ -40,6 +41,7 @@ class ILSplitsManager : SingletonMonoBehaviour<ILSplitsManager>
         GameTime[] comparisonTimes = (savedSplits == null ? new GameTime[]{} : savedSplits.times);
         running = true;
         done = false;
+        ILSplitsTimer.InitTextTimeDelta();
         timer.Init(splits, comparisonTimes);
     }
 

@@ -131,9 +131,8 @@ class ILSplitsTable : MonoBehaviour
 
     public bool GetVisibility()
     {
-        // Throws if no table has been built yet, because tableObj is null until the first
-        // CreateTableEntries.
-        return tableObj.activeSelf;
+        // No table has been built before the first CreateTableEntries, and none is visible.
+        return tableObj != null && tableObj.activeSelf;
     }
 
     public void SetVisibility(bool visibility)

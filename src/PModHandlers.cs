@@ -66,6 +66,7 @@ class PModHandlers : SingletonMonoBehaviour<PModHandlers> {
 
   public void OnEarchObjectExit(EarchObject earchObject) {
     splitsManager.OnEarchObjectExit(earchObject);
+    pbManager.OnEarchObjectExit();
   }
 
   public void OnOverworldMissionSelection(DefineEnum.GAMEINFO_MIS mission) {
