@@ -75,7 +75,7 @@ public class UICommon {
 }
 
 public class StartsMover : MonoBehaviour {
-  public enum STAR_KIND { PLANET, MOON }
+  public enum STAR_KIND { PLANET }
 
   public UICommon _uiCommon = new UICommon();
 
