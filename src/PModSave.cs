@@ -142,8 +142,8 @@ class PModSave: SingletonMonoBehaviour<PModSave> {
   }
 
   public void BackupCorruptedSave() {
-    // Copy throws if the backup file already exists.
-    File.Copy(SaveFilePath(), "CORRUPTED-SAVE.txt");
+    // A backup from an earlier corruption is replaced.
+    File.Copy(SaveFilePath(), "CORRUPTED-SAVE.txt", true);
   }
 
   public void InitNewSave() {

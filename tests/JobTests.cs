@@ -49,6 +49,9 @@ public class JobTests
         Assert.Contains("title: Sum of ILs = ?:??", s.Run("overworld", "show"));
         Assert.Equal("not a save\n", s.Read("CORRUPTED-SAVE.txt"));
         Assert.Equal("?:??\t?:??\t0\t0\t0", s.Row("GAMEINFO_MIS_01"));
+        s.Write(Session.SAVE, "again not a save\n");
+        Assert.Contains("title: Sum of ILs = ?:??", s.Run("overworld", "show"));
+        Assert.Equal("again not a save\n", s.Read("CORRUPTED-SAVE.txt"));
     }
 
     [Fact]
