@@ -183,8 +183,8 @@ class ILSplitsTable : MonoBehaviour
 
         COL_XPOS = new Dictionary<TABLE_COLUMN, float> { 
             { TABLE_COLUMN.SPLIT_ID,    left },
-            { TABLE_COLUMN.DELTA,       left + right_lim * 1f / 3f },
-            { TABLE_COLUMN.TIME,        left + right_lim * 2f / 3f }
+            { TABLE_COLUMN.DELTA,       left + (right_lim - left) * 1f / 3f },
+            { TABLE_COLUMN.TIME,        left + (right_lim - left) * 2f / 3f }
         };
 
         titleText.text = "";

@@ -1,7 +1,11 @@
+using System;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the save file rests on: time strings and the row layouts of older versions.
+/// The rules that the save file and the splits table rest on: time strings, the row layouts of
+/// older versions, and the table's columns.
 /// </summary>
 public class RuleTests
 {
@@ -38,5 +42,19 @@ public class RuleTests
         Assert.Equal(CATEGORY_TAG.NO_BOOST, v03.id.category);
         Assert.False(v03.HasPB());
         Assert.Equal((1, 30), (v03.attempts, v03.playtimeFrames));
+    }
+
+    [Fact]
+    public void SplitsTable_ColumnsDivideTheWidthOfTheDescriptionBox()
+    {
+        SingletonMonoBehaviour<GlobalWork>.Instance.missionNames[DefineEnum.GAMEINFO_MIS.GAMEINFO_MIS_01] = "Stage 1";
+        StartsMover startsMover = new GameObject("StartsMover").AddComponent<StartsMover>();
+        ILSplitsTable table = new ILSplitsTable();
+        table.AfterOverworldStarts(startsMover);
+        table.ShowNoSplits(new IL_ID(DefineEnum.GAMEINFO_MIS.GAMEINFO_MIS_01, CATEGORY_TAG.ANY), true);
+
+        // The box runs from x -800 to 500, and the table keeps 88% of it: 1144 wide.
+        Transform cells = startsMover._uiCommon._text_title.transform.parent.Find("splits_table");
+        Assert.Equal(new double[] { -800, -419, -37 }, cells.Cast<Transform>().Select(cell => Math.Round(cell.position.x)).OrderBy(x => x));
     }
 }
