@@ -9,7 +9,7 @@ class ILStat
     /// <summary>
     /// int.MaxValue marks a missing PB, so any real time compares as faster.
     /// </summary>
-    public static int MISSING_PB = 0x7fffffff;
+    public static int MISSING_PB = int.MaxValue;
     public static string MISSING_PB_STR = "?:??";
 
     public static ILStat New(IL_ID _id)

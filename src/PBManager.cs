@@ -44,7 +44,7 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
   public void InitNewSection() {
     // The old stats file is imported only when no current save exists, so a migration never
     // overwrites newer data.
-    if(File.Exists(V01_FILE_PATH) && !File.Exists("practice-mod-save.txt")) {
+    if(File.Exists(V01_FILE_PATH) && !File.Exists(PModSave.SAVE_FILE_PATH)) {
       TryV01Migration();
     } else {
       InitEmptyStats();
@@ -188,9 +188,9 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
         missingPB = true;
         break;
       }
-      // Truncation drops each level's leftover frames below 30, so 95 frames counts as 90, and
-      // summing truncated parts keeps the total consistent with each shown time.
-      total += truncated ? maybeStat.pbFrames - (maybeStat.pbFrames % 30) : maybeStat.pbFrames;
+      // Truncation drops each level's leftover frames below a second, so 95 frames counts as 90,
+      // and summing truncated parts keeps the total consistent with each shown time.
+      total += truncated ? maybeStat.pbFrames - (maybeStat.pbFrames % StringHelper.FRAMES_PER_SECOND) : maybeStat.pbFrames;
     }
 
     if(!missingPB) {

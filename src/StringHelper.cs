@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 static class StringHelper {
   public const string DELTA_GREEN = "#40e040";
-  private const int FRAMES_PER_SECOND = 30;
+  public const int FRAMES_PER_SECOND = 30;
 
   private static GlobalWork gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
 
