@@ -24,8 +24,7 @@ class ILSavedSplits : SingletonMonoBehaviour<ILSavedSplits>, PModSave.SaveFileSe
     {
         // Each entry serializes to ILSplitTimes.LINES lines, and entries are joined with newlines.
         string[] lines = splits.Select((ILSplitTimes s) => { return s.ToString(); }).ToArray();
-        string body = string.Join("\n", lines);
-        return body;
+        return string.Join("\n", lines);
     }
 
     /// <summary>
@@ -85,7 +84,6 @@ class ILSavedSplits : SingletonMonoBehaviour<ILSavedSplits>, PModSave.SaveFileSe
     public ILSplitTimes GetSavedSplitTimes(IL_ID id)
     {
         int ind = splits.FindIndex((ILSplitTimes s) => s.id.Equals(id));
-        var toReturn = (ind == -1 ? null : splits[ind]);
-        return toReturn;
+        return (ind == -1 ? null : splits[ind]);
     }
 }

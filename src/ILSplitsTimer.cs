@@ -143,7 +143,6 @@ class ILSplitsTimer
     int LastDelta()
     {
         // ControlDelta uses the control-frame difference between this run and the comparison run.
-        int returnVal = currentTimes[nextSplitIdx - 1].ControlDelta(comparisonTimes[nextSplitIdx - 1]);
-        return returnVal;
+        return currentTimes[nextSplitIdx - 1].ControlDelta(comparisonTimes[nextSplitIdx - 1]);
     }
 }

@@ -14,8 +14,7 @@ class ILStat
 
     public static ILStat New(IL_ID _id)
     {
-        ILStat stat = new ILStat { id = _id, pbFrames = MISSING_PB, attempts = 0, completions = 0, playtimeFrames = 0 };
-        return stat;
+        return new ILStat { id = _id, pbFrames = MISSING_PB, attempts = 0, completions = 0, playtimeFrames = 0 };
     }
 
     public IL_ID id;

@@ -28,16 +28,14 @@ public class IL_ID
     public override int GetHashCode()
     {
         // Unique as long as category values stay below 100, e.g. mission 3, category 1 gives 301.
-        int code = (100 * (int)mission) + (int)category;
-        return code;
+        return (100 * (int)mission) + (int)category;
     }
 
     public static IL_ID FromSplitsLine(string line)
     {
         string[] fields = line.Split(new char[] { '\t' });
         // A line with a single field predates categories and is read as ANY.
-        var id = fields.Length == 1 ? FromStrings(fields[0], CATEGORY_TAG.ANY.ToString()) : FromStrings(fields[0], fields[1]);
-        return id;
+        return fields.Length == 1 ? FromStrings(fields[0], CATEGORY_TAG.ANY.ToString()) : FromStrings(fields[0], fields[1]);
     }
 
     public static IL_ID FromStrings(string missionStr)
@@ -51,8 +49,7 @@ public class IL_ID
         // parsing.
         GAMEINFO_MIS missionEnum = (GAMEINFO_MIS)System.Enum.Parse(typeof(GAMEINFO_MIS), missionStr);
         CATEGORY_TAG categoryEnum = (CATEGORY_TAG)System.Enum.Parse(typeof(CATEGORY_TAG), categoryStr);
-        var id = new IL_ID(missionEnum, categoryEnum);
-        return id;
+        return new IL_ID(missionEnum, categoryEnum);
     }
 
     // So that classes other than IL_ID itself don't have to know how to parse IDs from tab-separated values

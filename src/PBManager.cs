@@ -59,8 +59,7 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
       lines.Add(stat.ToRowString());
     }
 
-    string text = String.Join("\n", lines.ToArray());
-    return text;
+    return String.Join("\n", lines.ToArray());
   }
 
   /// <summary>
@@ -221,8 +220,7 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
 
   private ILStat FindILStat(IL_ID id) {
     int idx = this.stats.FindIndex(stat => stat.id.Equals(id));
-    ILStat maybeStat = (idx >= 0 ? this.stats[idx] : null);
-    return maybeStat;
+    return (idx >= 0 ? this.stats[idx] : null);
   }
 
   //
@@ -230,8 +228,7 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
 
   public bool IsPB(IL_ID id, int frames) {
     ILStat maybeStat = FindILStat(id);
-    bool isRecord = (maybeStat != null && maybeStat.IsPB(frames));
-    return isRecord;
+    return (maybeStat != null && maybeStat.IsPB(frames));
   }
 
   public void RecordEarlyExit(IL_ID id, GameTime gameTime) {
@@ -265,19 +262,16 @@ class PBManager: SingletonMonoBehaviour<PBManager>, PModSave.SaveFileSectionMana
 
   public bool HasPB(IL_ID id) {
     ILStat maybeStat = FindILStat(id);
-    bool hasPB = (maybeStat != null && maybeStat.HasPB());
-    return hasPB;
+    return (maybeStat != null && maybeStat.HasPB());
   }
 
   public string PBString(IL_ID id) {
     ILStat maybeStat  = FindILStat(id);
-    string pbString   = maybeStat == null ? ILStat.MISSING_PB_STR : maybeStat.PBString();
-    return pbString;
+    return maybeStat == null ? ILStat.MISSING_PB_STR : maybeStat.PBString();
   }
 
   public string EarthDetailString(IL_ID id) {
     ILStat maybeStat = FindILStat(id);
-    string detailStr = maybeStat == null ? "" : maybeStat.EarthDetailString();
-    return detailStr;
+    return maybeStat == null ? "" : maybeStat.EarthDetailString();
   }
 }

@@ -60,8 +60,7 @@ class PModSave: SingletonMonoBehaviour<PModSave> {
     // For PBS the header is "===", "PBS", "===", then an empty line before the body.
     string header    = $"{h1}\n{h0}\n{h1}\n";
     string bodyText  = sectionManagers[section].ToSectionBody();
-    string outStr    = $"{header}\n{bodyText}\n";
-    return outStr;
+    return $"{header}\n{bodyText}\n";
   }
 
   public override string ToString() {
@@ -80,8 +79,7 @@ class PModSave: SingletonMonoBehaviour<PModSave> {
     reader.ReadLine();    // skip =====
     // An unknown section name throws here, which sends the whole file to the corrupted backup
     // branch.
-    SECTION section = (SECTION) Enum.Parse(typeof(SECTION), sectionName);
-    return section;
+    return (SECTION) Enum.Parse(typeof(SECTION), sectionName);
   }
 
   private string[] ReadSectionBodyLines(StreamReader reader) {
@@ -107,7 +105,7 @@ class PModSave: SingletonMonoBehaviour<PModSave> {
       Dictionary<SECTION, bool> sectionHeaders = new Dictionary<SECTION, bool>();
       while(!reader.EndOfStream) {
         // skip empty lines
-        if(((char)reader.Peek()) == '\n') {
+        if(reader.Peek() == '\n') {
           reader.Read();
         // start new section
         } else {

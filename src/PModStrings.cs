@@ -41,8 +41,7 @@ public class PModStrings: SingletonMonoBehaviour<PModStrings> {
         IL_ID id      = gameplay.CurrentILID();
         // With a PB this gives "Try to beat " with the time wrapped in the {#6} and {#0} markers;
         // without one it says to try your best.
-        string pbStr  = pbManager.HasPB(id) ? (roots[0] + "{#6}" + pbManager.PBString(id) + "{#0}.") : roots[1];
-        return pbStr;
+        return pbManager.HasPB(id) ? (roots[0] + "{#6}" + pbManager.PBString(id) + "{#0}.") : roots[1];
       })},
     };
   }
