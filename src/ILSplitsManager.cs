@@ -8,7 +8,7 @@ class ILSplitsManager : SingletonMonoBehaviour<ILSplitsManager>
     static PModGameplay gameplay = SingletonMonoBehaviour<PModGameplay>.Instance;
     static ILSplitConditions splitConditions = SingletonMonoBehaviour<ILSplitConditions>.Instance;
 
-    // Other storyobjects
+    // Other objects
     ILSavedSplits savedSplits = SingletonMonoBehaviour<ILSavedSplits>.Instance;
     ILSplitsTimer timer = new ILSplitsTimer();
     ILSplitsTable table = new ILSplitsTable();

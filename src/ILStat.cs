@@ -180,15 +180,15 @@ class ILStat
 
     public string EarthDetailString()
     {
-        string pbCnt = StringHelper.GetLocalString("PMOD_002");
-        string attemptsCnt = StringHelper.GetLocalString("PMOD_003");
-        string playtimeFrames = StringHelper.GetLocalString("PMOD_004");
+        string completionsLabel = StringHelper.GetLocalString("PMOD_002");
+        string attemptsLabel = StringHelper.GetLocalString("PMOD_003");
+        string playtimeLabel = StringHelper.GetLocalString("PMOD_004");
 
         return string.Join("\n", new string[]
             {
                 string.Format("PB = {0}", PBString()),
-                string.Format("{0} {1} / {2} {3}", completions, pbCnt, attempts, attemptsCnt),
-                string.Format("{0} {1}", PlaytimeString(), playtimeFrames)
+                string.Format("{0} {1} / {2} {3}", completions, completionsLabel, attempts, attemptsLabel),
+                string.Format("{0} {1}", PlaytimeString(), playtimeLabel)
             }
         );
     }

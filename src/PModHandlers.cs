@@ -10,7 +10,7 @@ class PModHandlers : SingletonMonoBehaviour<PModHandlers> {
 
   private PBManager pbManager;
   private ILSplitsManager splitsManager;
-  private PModGlobalHotkeys gh;
+  private PModGlobalHotkeys globalHotkeys;
   private PModGameplay gameplay;
   private PModSave save;
   private PModStrings strings;
@@ -37,7 +37,7 @@ class PModHandlers : SingletonMonoBehaviour<PModHandlers> {
 
     this.pbManager       = SingletonMonoBehaviour<PBManager>.Instance;
     this.splitsManager   = SingletonMonoBehaviour<ILSplitsManager>.Instance;
-    this.gh              = SingletonMonoBehaviour<PModGlobalHotkeys>.Instance;
+    this.globalHotkeys   = SingletonMonoBehaviour<PModGlobalHotkeys>.Instance;
     this.gameplay        = SingletonMonoBehaviour<PModGameplay>.Instance;
     this.categoryManager = SingletonMonoBehaviour<ILCategoryManager>.Instance;
   }
